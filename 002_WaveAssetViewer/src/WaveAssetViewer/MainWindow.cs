@@ -116,7 +116,7 @@ namespace WaveAssetViewer
         /// </summary>
         static MainWindow()
         {
-            OutputDirectory = Path.GetTempPath();
+            OutputDirectory = System.IO.Path.GetTempPath();
             ROTATECURSOR = new Gdk.Cursor(Gdk.CursorType.Exchange);
             platformsIcons = new Dictionary<PlatformType, Gdk.Pixbuf>();
             platformsIcons.Add(PlatformType.Android, LoadIcon("Icons/iconAndroid.png"));
@@ -137,7 +137,7 @@ namespace WaveAssetViewer
         {
             Build();
             Current = this;
-            SetIconFromFile(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "./Resources/AppIcon.ico"));
+            SetIconFromFile(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "./Resources/AppIcon.ico"));
             // Starts clean and busy so Apply stays disabled until the first preview export
             // finishes and Refresh clears the busy flag.
             IsDirty = false;
@@ -145,6 +145,11 @@ namespace WaveAssetViewer
             // Every player bar and the sprite list start hidden; GetExportProfiles shows only the
             // one matching the asset type.
             HideBars();
+
+            // Handlers are registered before the asset is looked for and before the viewport
+            // starts, so the "Asset not found" prompt and messages sent while the first asset
+            // loads are not lost.
+            RegisterMessages();
 
             if (args.Length > 1)
             {
@@ -158,7 +163,7 @@ namespace WaveAssetViewer
 
             if (File.Exists(assetPath))
             {
-                Title = string.Format("{0} - Asset Viewer", Path.GetFileNameWithoutExtension(assetPath));
+                Title = string.Format("{0} - Asset Viewer", System.IO.Path.GetFileNameWithoutExtension(assetPath));
             }
             else
             {
@@ -167,10 +172,6 @@ namespace WaveAssetViewer
                 assetPath = null;
                 WaveEditorServices.MessengerService.Send(new UserPromptMessage("Asset", "Asset not found", UserPromptMessage.MessageType.Error));
             }
-
-            // Handlers are registered before the viewport starts so messages sent while the first
-            // asset loads are not lost.
-            RegisterMessages();
 
             // OnStart needs the engine game instance, so it waits for the viewport's Initialized
             // event if the engine is not up yet. In both branches it is queued on the GTK main
@@ -202,7 +203,7 @@ namespace WaveAssetViewer
 
         private static Gdk.Pixbuf LoadIcon(string resource)
         {
-            return PixbufHelper.GetPixbuf(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, FileUtils.GetResourcePath(resource)));
+            return PixbufHelper.GetPixbuf(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, FileUtils.GetResourcePath(resource)));
         }
 
         private void RegisterMessages()
@@ -524,8 +525,8 @@ namespace WaveAssetViewer
                     cubemapwidget1.Visible = true;
                     cubemapwidget1.Asset = cubeMap;
                     // The widget gets the asset path without its extension, in the asset's folder.
-                    string directory = Path.GetDirectoryName(assetPath);
-                    string fileName = Path.GetFileNameWithoutExtension(assetPath);
+                    string directory = System.IO.Path.GetDirectoryName(assetPath);
+                    string fileName = System.IO.Path.GetFileNameWithoutExtension(assetPath);
                     cubemapwidget1.AssetPath = FileUtils.PathCombine(directory, fileName);
                     cubemapwidget1.Init(assetViewport);
                     foreach (ExportProfileModel profile in asset.Profiles)
@@ -688,7 +689,7 @@ namespace WaveAssetViewer
             // Exports the whole asset to the temp folder for Linux; a missing project service
             // passes a null intermediate directory.
             exportResult = await WaveEditorServices.ExportService.ExportModel(assetModel, OutputDirectory, Platform, null, false, null, WaveEditorServices.ProjectService?.IntermediateDirectory);
-            WaveEditorServices.LogService.WriteDebug(GetType().Name, string.Format("Exported {0}", Path.GetFileName(assetPath)));
+            WaveEditorServices.LogService.WriteDebug(GetType().Name, string.Format("Exported {0}", System.IO.Path.GetFileName(assetPath)));
 
             // A null result is not reported here and is still passed to ShowAsset.
             if (exportResult != null && !exportResult.Success)
@@ -870,7 +871,7 @@ namespace WaveAssetViewer
         private bool ShowCancelDialog()
         {
             // Asks for confirmation every time, even when nothing has changed.
-            string text = string.Format("Do you want to cancel and stop editing {0}? All your changes will be lost.", Path.GetFileNameWithoutExtension(assetPath));
+            string text = string.Format("Do you want to cancel and stop editing {0}? All your changes will be lost.", System.IO.Path.GetFileNameWithoutExtension(assetPath));
             var dialog = new Gtk.MessageDialog(this, Gtk.DialogFlags.DestroyWithParent, Gtk.MessageType.Warning, Gtk.ButtonsType.YesNo, text);
             dialog.Title = "Cancel?";
             var response = (Gtk.ResponseType)dialog.Run();
