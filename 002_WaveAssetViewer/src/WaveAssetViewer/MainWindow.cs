@@ -286,13 +286,13 @@ namespace WaveAssetViewer
             {
                 if (IsBusy)
                 {
-                    // Both states push onto the same "Busy" context without popping, so the status
-                    // bar stack grows by one entry on each change; only the newest one is shown.
                     statusBar.Push(statusBar.GetContextId("Busy"), "Loading");
                 }
                 else
                 {
-                    statusBar.Push(statusBar.GetContextId("Busy"), string.Empty);
+                    // Pops "Loading" rather than pushing an empty text, so a status pushed while
+                    // busy, such as "Asset not found", stays shown.
+                    statusBar.Pop(statusBar.GetContextId("Busy"));
                 }
 
                 hpaned5.Sensitive = !isBusy;

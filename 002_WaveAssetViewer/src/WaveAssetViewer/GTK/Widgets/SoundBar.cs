@@ -119,9 +119,10 @@ namespace WaveAssetViewer.GTK.Widgets {
 			this.timer.Elapsed += this.OnTick;
 			this.timer.Start ();
 
-			// Playback starts on its own 2 seconds after Init.
+			// Playback starts on its own 2 seconds after Init, on the GTK main loop since the delay
+			// ends on a pool thread.
 			await Task.Delay (2000);
-			this.Play ();
+			Gtk.Application.Invoke ((sender, e) => this.Play ());
 		}
 
 		private void OnTick (object sender, System.Timers.ElapsedEventArgs e) {
@@ -129,8 +130,9 @@ namespace WaveAssetViewer.GTK.Widgets {
 				double duration = this.Asset.Duration.TotalSeconds;
 				double initSeconds = ((DateTime.Now - this.initTime).TotalSeconds);
 				// Elapsed time wraps at the sound's length. For example, with a 4 s sound and 5 s
-				// elapsed, 5 % 4 = 1, giving 0.25.
-				this.timeBar.Fraction = ((initSeconds % duration) / duration);
+				// elapsed, 5 % 4 = 1, giving 0.25. The timer ticks on a pool thread, so the bar is
+				// moved on the GTK main loop.
+				Gtk.Application.Invoke ((s, args) => this.timeBar.Fraction = ((initSeconds % duration) / duration));
 			}
 		}
 
