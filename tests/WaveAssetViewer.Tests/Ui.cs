@@ -71,7 +71,7 @@ namespace WaveAssetViewer.Tests
         public void Apply()
         {
             Gtk.Button apply = this.Find<Gtk.Button>("ApplyButton");
-            Assert.True(apply.Sensitive);
+            Pump(() => apply.Sensitive);
             apply.Click();
             Pump(() => !this.Window.IsBusy && !apply.Sensitive);
         }

@@ -891,9 +891,10 @@ namespace WaveAssetViewer
         {
             if (exportResult != null)
             {
-                // Opens the exported preview file with the system's default handler.
+                // Opens the exported preview file with the system's default handler. It is named,
+                // since Mono on Linux finds xdg-open for a URL but then gives up without running it.
                 string url = string.Format("file://{0}", exportResult.AssetPath);
-                System.Diagnostics.Process.Start(url);
+                System.Diagnostics.Process.Start("xdg-open", url);
             }
         }
 

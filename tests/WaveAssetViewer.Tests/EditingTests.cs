@@ -1,0 +1,68 @@
+using System.IO;
+using System.Linq;
+using WaveEditor.GTKUtils.Widgets;
+using WaveEngine.Framework.Models.Assets;
+using WaveEngine.Framework.Models.Profiles;
+using Xunit;
+
+namespace WaveAssetViewer.Tests
+{
+    public class EditingTests
+    {
+        [Fact]
+        public void EditTurnsApplyOnAndApplySavesAndExportsAgain()
+        {
+            using (var ui = new Ui(null, "crate.png.winfo"))
+            {
+                Gtk.Button apply = ui.Find<Gtk.Button>("ApplyButton");
+                Assert.False(apply.Sensitive);
+                var shown = ui.Game.Asset;
+
+                ui.Find<Gtk.SpinButton>(null, ui.Find<PropertyPanel>("assetPropertyPanel")).Value = 128;
+                Ui.Pump(() => apply.Sensitive);
+                ui.Apply();
+
+                AssetModel saved = ui.Saved();
+                Assert.Equal(128, ((TextureModel)saved.Asset).Width);
+                Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, saved.Thumbnail.Take(4));
+                Assert.NotSame(shown, ui.Game.Asset);
+            }
+        }
+
+        [Fact]
+        public void CheckedOverridesAreWrittenAndUncheckedRemoved()
+        {
+            using (var ui = new Ui("Game.weproj", "robot.obj.winfo"))
+            {
+                Gtk.CheckButton android = Ui.All(ui.Window).OfType<Gtk.CheckButton>().First(c => c.Label == "Override for Android profile");
+                Gtk.CheckButton windows = Ui.All(ui.Window).OfType<Gtk.CheckButton>().First(c => c.Label == "Override for Windows profile");
+                Assert.False(android.Active);
+                Assert.True(windows.Active);
+
+                android.Active = true;
+                windows.Active = false;
+                ui.Apply();
+                Assert.Equal(new[] { "Default", "Android" }, ui.Saved().Asset.Profiles.Select(p => p.Name));
+                Assert.IsType<ModelProfileModel>(ui.Saved().Asset.Profiles[1]);
+
+                android.Active = false;
+                ui.Apply();
+                Assert.Equal(new[] { "Default" }, ui.Saved().Asset.Profiles.Select(p => p.Name));
+            }
+        }
+
+        [Fact]
+        public void ReplacedCubeMapFaceIsSaved()
+        {
+            using (var ui = new Ui(null, "sky.png.winfo"))
+            {
+                string image = Path.Combine(ui.Content, "crate.png");
+                Ui.Answer<Gtk.FileChooserDialog>(d => d.SetFilename(image) && d.Filename == image && WindowTests.Respond(d, Gtk.ResponseType.Accept));
+                ui.Find<Gtk.Button>("NegativeZ").Click();
+                ui.Apply();
+                Assert.Equal("crate.png", ((CubeMapModel)ui.Saved().Asset).NegativeZ);
+                Assert.Equal("sky/px.png", ((CubeMapModel)ui.Saved().Asset).PositiveX);
+            }
+        }
+    }
+}
