@@ -1,4 +1,6 @@
 using System.Linq;
+using WaveEditor.Core;
+using WaveEngine.Framework.Models.Assets;
 using Xunit;
 
 namespace WaveAssetViewer.Tests
@@ -52,6 +54,16 @@ namespace WaveAssetViewer.Tests
                 });
                 Assert.Equal(new[] { "frame_a.png 32x32 px", "frame_b.png 32x32 px", "frame_c.png 32x32 px" }, names);
                 Assert.True(ui.Find<Gtk.Widget>("spritesheetbar").Sensitive);
+            }
+
+            // A sheet with no sprites has nothing to play.
+            using (var ui = new Ui(null, "explosion.png.winfo", false))
+            {
+                AssetModel sheet = ui.Saved();
+                ((SpriteSheetModel)sheet.Asset).Resources.Clear();
+                WaveEditorServices.SerializationService.Serialize(ui.AssetPath, sheet);
+                ui.Open(null, "explosion.png.winfo");
+                Ui.Pump(() => !ui.Find<Gtk.Widget>("spritesheetbar").Sensitive);
             }
         }
     }

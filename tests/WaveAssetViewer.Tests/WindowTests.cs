@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using WaveAssetViewer.Viewport.Messages;
 using WaveEditor.Core;
 using WaveEditor.Core.Messages;
 using WaveEditor.Core.Messages.AssetViewer;
@@ -91,9 +92,13 @@ namespace WaveAssetViewer.Tests
                 messenger.Send(new TextMessage { Text = "Hello" });
                 Ui.Pump(() => ui.Find<Gtk.Label>("sceneLabel").Text == "Hello");
 
+                // The game sends a thumbnail after the first frame of each newly shown export.
+                byte[] thumbnail = null;
+                messenger.Register<ThumbnailMessage>(this, m => thumbnail = m.Data, true);
                 var shown = ui.Game.Asset;
                 messenger.Send(new RefreshAssetViewerMessage());
-                Ui.Pump(() => ui.Game.Asset != shown && !ui.Window.IsBusy);
+                Ui.Pump(() => ui.Game.Asset != shown && !ui.Window.IsBusy && thumbnail != null);
+                Assert.Equal(0x89, thumbnail[0]);
 
                 var panel = ui.Find<PropertyPanel>("profilePropertyPanel");
                 Assert.Equal(1, panel.NumProperties);
