@@ -52,6 +52,14 @@ namespace WaveAssetViewer.Tests
             get { return this.Find<ViewportWidget>("viewport").GameApp.Game; }
         }
 
+        /// <summary>
+        /// The text the status bar shows.
+        /// </summary>
+        public string Status
+        {
+            get { return All(this.Find<Gtk.Statusbar>("statusBar")).OfType<Gtk.Label>().Single().Text; }
+        }
+
         public void Open(params string[] args)
         {
             this.Window = new MainWindow(args.Select(a => a == null ? string.Empty : Path.Combine(this.Content, a)).ToArray());

@@ -23,7 +23,7 @@ namespace WaveAssetViewer.Tests
                 Assert.Equal("Default", ((Gtk.Label)tabs.GetTabLabel(tabs.GetNthPage(0))).Text);
                 Assert.Equal(new[] { "Windows", "Android" }, new[] { 1, 2 }.Select(i => tabs.GetTabLabel(tabs.GetNthPage(i)).TooltipText));
                 Assert.True(File.Exists(ui.Game.Asset.AssetPath));
-                Assert.True(ui.Find<Gtk.Statusbar>("statusBar").Visible);
+                Ui.Pump(() => ui.Status == string.Empty);
             }
         }
 
@@ -45,7 +45,7 @@ namespace WaveAssetViewer.Tests
                 ui.Open();
                 Ui.Pump(() => prompt != null);
                 Assert.Equal("Asset: Asset not found", prompt);
-                Assert.Contains("Asset not found", Ui.All(ui.Find<Gtk.Statusbar>("statusBar")).OfType<Gtk.Label>().Select(l => l.Text));
+                Ui.Pump(() => ui.Status == "Asset not found");
             }
         }
 

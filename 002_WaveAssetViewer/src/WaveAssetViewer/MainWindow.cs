@@ -284,15 +284,12 @@ namespace WaveAssetViewer
             // from the UI thread.
             Gtk.Application.Invoke((sender, e) =>
             {
+                // The "Busy" context holds at most one "Loading" entry, and none when idle, so a
+                // status pushed while busy, such as "Asset not found", shows once loading ends.
+                statusBar.Pop(statusBar.GetContextId("Busy"));
                 if (IsBusy)
                 {
                     statusBar.Push(statusBar.GetContextId("Busy"), "Loading");
-                }
-                else
-                {
-                    // Pops "Loading" rather than pushing an empty text, so a status pushed while
-                    // busy, such as "Asset not found", stays shown.
-                    statusBar.Pop(statusBar.GetContextId("Busy"));
                 }
 
                 hpaned5.Sensitive = !isBusy;
