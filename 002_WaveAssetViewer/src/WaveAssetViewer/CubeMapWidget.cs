@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using WaveAssetViewer.Viewport.Manager;
 using WaveEditor.Core.ViewModels;
 using WaveEngine.Framework.Models.Assets;
@@ -22,6 +23,11 @@ namespace WaveAssetViewer
         private const int ImageSize = 96;
 
         private readonly Dictionary<string, Gtk.Image> images = new Dictionary<string, Gtk.Image>();
+
+        /// <summary>
+        /// The asset's face properties by face name, read once in Init.
+        /// </summary>
+        private Dictionary<string, PropertyVM> faceProperties;
 
         private Gtk.Table table;
 
@@ -82,20 +88,16 @@ namespace WaveAssetViewer
         internal void Init(IAssetViewport assetViewport)
         {
             this.viewport = assetViewport;
+            this.faceProperties = new SimpleObjectVM(this.Asset, null).Properties.Where(p => Faces.Contains(p.Name)).ToDictionary(p => p.Name);
             foreach (string face in Faces)
             {
                 this.LoadFace(face);
             }
         }
 
-        private PropertyVM GetFaceProperty(string face)
-        {
-            return new SimpleObjectVM(this.Asset, null).Properties.Find(p => p.Name == face);
-        }
-
         private void LoadFace(string face)
         {
-            var file = this.GetFaceProperty(face).Value as string;
+            var file = this.faceProperties[face].Value as string;
             string path = string.IsNullOrEmpty(file) ? null : System.IO.Path.Combine(System.IO.Path.GetDirectoryName(this.AssetPath), file);
             this.images[face].Pixbuf = File.Exists(path) ? new Gdk.Pixbuf(path, ImageSize, ImageSize, true) : null;
         }
@@ -114,7 +116,7 @@ namespace WaveAssetViewer
                 // A file in the asset's folder or below is kept relative, as the faces are stored.
                 string folder = System.IO.Path.GetDirectoryName(this.AssetPath) + System.IO.Path.DirectorySeparatorChar;
                 string file = dialog.Filename;
-                PropertyVM property = this.GetFaceProperty(face);
+                PropertyVM property = this.faceProperties[face];
                 property.Value = file.StartsWith(folder, StringComparison.Ordinal) ? file.Substring(folder.Length) : file;
                 this.LoadFace(face);
                 if (this.PropertyChanged != null)

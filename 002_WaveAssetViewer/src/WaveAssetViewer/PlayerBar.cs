@@ -1,7 +1,8 @@
 using System;
-using System.IO;
 using WaveAssetViewer.Viewport.Commands;
 using WaveEditor.Core;
+using WaveEditor.Core.Helpers;
+using WaveEditor.GTKUtils.Helpers;
 
 namespace WaveAssetViewer
 {
@@ -104,7 +105,7 @@ namespace WaveAssetViewer
 
         private static Gtk.Image LoadIcon(string file)
         {
-            return new Gtk.Image(new Gdk.Pixbuf(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "./Resources/DarkTheme/Icons", file)));
+            return new Gtk.Image(PixbufHelper.GetPixbuf(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, FileUtils.GetResourcePath("Icons/" + file))));
         }
     }
 }
