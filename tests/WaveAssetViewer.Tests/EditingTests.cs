@@ -54,14 +54,26 @@ namespace WaveAssetViewer.Tests
         [Fact]
         public void ReplacedCubeMapFaceIsSaved()
         {
-            using (var ui = new Ui(null, "sky.png.winfo"))
+            string current = Directory.GetCurrentDirectory();
+            try
             {
-                string image = Path.Combine(ui.Content, "crate.png");
-                Ui.Answer<Gtk.FileChooserDialog>(d => d.SetFilename(image) && d.Filename == image && WindowTests.Respond(d, Gtk.ResponseType.Accept));
-                ui.Find<Gtk.Button>("NegativeZ").Click();
-                ui.Apply();
-                Assert.Equal("crate.png", ((CubeMapModel)ui.Saved().Asset).NegativeZ);
-                Assert.Equal("sky/px.png", ((CubeMapModel)ui.Saved().Asset).PositiveX);
+                using (var ui = new Ui(null, "sky.png.winfo", false))
+                {
+                    // As in the start command, the asset is named relative to the current folder,
+                    // and the chooser gives a full name beside it, which is stored relative.
+                    Directory.SetCurrentDirectory(ui.Content);
+                    ui.OpenAsGiven(string.Empty, "sky.png.winfo");
+                    string image = Path.Combine(ui.Content, "crate.png");
+                    Ui.Answer<Gtk.FileChooserDialog>(d => d.SetFilename(image) && d.Filename == image && WindowTests.Respond(d, Gtk.ResponseType.Accept));
+                    ui.Find<Gtk.Button>("NegativeZ").Click();
+                    ui.Apply();
+                    Assert.Equal("crate.png", ((CubeMapModel)ui.Saved().Asset).NegativeZ);
+                    Assert.Equal("sky/px.png", ((CubeMapModel)ui.Saved().Asset).PositiveX);
+                }
+            }
+            finally
+            {
+                Directory.SetCurrentDirectory(current);
             }
         }
     }

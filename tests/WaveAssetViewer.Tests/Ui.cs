@@ -62,7 +62,15 @@ namespace WaveAssetViewer.Tests
 
         public void Open(params string[] args)
         {
-            this.Window = new MainWindow(args.Select(a => a == null ? string.Empty : Path.Combine(this.Content, a)).ToArray());
+            this.OpenAsGiven(args.Select(a => a == null ? string.Empty : Path.Combine(this.Content, a)).ToArray());
+        }
+
+        /// <summary>
+        /// Opens the window on the command line as given: relative names start at the current folder.
+        /// </summary>
+        public void OpenAsGiven(params string[] args)
+        {
+            this.Window = new MainWindow(args);
             Pump(() => !this.Window.IsBusy && this.Find<ViewportWidget>("viewport").IsInitialized);
         }
 

@@ -111,10 +111,12 @@ namespace WaveAssetViewer
             filter.AddPixbufFormats();
             dialog.Filter = filter;
 
-            if (dialog.Run() == (int)Gtk.ResponseType.Accept)
+            // The chooser can answer Accept with no file chosen: that is no choice, as in SelectAsset.
+            if (dialog.Run() == (int)Gtk.ResponseType.Accept && dialog.Filename != null)
             {
-                // A file in the asset's folder or below is kept relative, as the faces are stored.
-                string folder = System.IO.Path.GetDirectoryName(this.AssetPath) + System.IO.Path.DirectorySeparatorChar;
+                // A file in the asset's folder or below is kept relative, as the faces are stored. The
+                // chooser's name is full and AssetPath may be relative, so the folder is made full too.
+                string folder = System.IO.Path.GetDirectoryName(System.IO.Path.GetFullPath(this.AssetPath)) + System.IO.Path.DirectorySeparatorChar;
                 string file = dialog.Filename;
                 PropertyVM property = this.faceProperties[face];
                 property.Value = file.StartsWith(folder, StringComparison.Ordinal) ? file.Substring(folder.Length) : file;
