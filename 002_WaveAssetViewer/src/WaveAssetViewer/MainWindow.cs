@@ -201,7 +201,7 @@ namespace WaveAssetViewer
             };
         }
 
-        private static Gdk.Pixbuf LoadIcon(string resource)
+        internal static Gdk.Pixbuf LoadIcon(string resource)
         {
             return PixbufHelper.GetPixbuf(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, FileUtils.GetResourcePath(resource)));
         }

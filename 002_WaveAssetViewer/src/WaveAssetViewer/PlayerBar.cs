@@ -1,8 +1,6 @@
 using System;
 using WaveAssetViewer.Viewport.Commands;
 using WaveEditor.Core;
-using WaveEditor.Core.Helpers;
-using WaveEditor.GTKUtils.Helpers;
 
 namespace WaveAssetViewer
 {
@@ -105,7 +103,7 @@ namespace WaveAssetViewer
 
         private static Gtk.Image LoadIcon(string file)
         {
-            return new Gtk.Image(PixbufHelper.GetPixbuf(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, FileUtils.GetResourcePath("Icons/" + file))));
+            return new Gtk.Image(MainWindow.LoadIcon("Icons/" + file));
         }
     }
 }
