@@ -66,9 +66,16 @@ namespace WaveAssetViewer.Tests
                     string image = Path.Combine(ui.Content, "crate.png");
                     Ui.Answer<Gtk.FileChooserDialog>(d => d.SetFilename(image) && d.Filename == image && WindowTests.Respond(d, Gtk.ResponseType.Accept));
                     ui.Find<Gtk.Button>("NegativeZ").Click();
+                    var entries = Ui.All(ui.Find<PropertyPanel>("assetPropertyPanel")).OfType<Gtk.Entry>().ToList();
+                    Assert.Contains("crate.png", entries.Select(entry => entry.Text));
+
+                    // A face typed in the panel shows in the widget: this one has no file.
+                    entries.First(entry => entry.Text == "sky/px.png").Text = "none.png";
+                    Assert.Null(ui.Find<Gtk.Image>(null, ui.Find<Gtk.Button>("PositiveX")).Pixbuf);
+                    Assert.NotNull(ui.Find<Gtk.Image>(null, ui.Find<Gtk.Button>("NegativeX")).Pixbuf);
                     ui.Apply();
                     Assert.Equal("crate.png", ((CubeMapModel)ui.Saved().Asset).NegativeZ);
-                    Assert.Equal("sky/px.png", ((CubeMapModel)ui.Saved().Asset).PositiveX);
+                    Assert.Equal("sky/nx.png", ((CubeMapModel)ui.Saved().Asset).NegativeX);
                 }
             }
             finally

@@ -459,6 +459,16 @@ namespace WaveAssetViewer
         private void OnPropertyChanged(object sender, PropertyVM e)
         {
             IsDirty = true;
+            // A cube map's faces show both in its widget and in the asset's panel, each read once
+            // from the asset, so the view that was not edited reads them again.
+            if (sender == cubemapwidget1)
+            {
+                assetPropertyPanel.CurrentInstance = new SimpleObjectVM(assetModel.Asset, null);
+            }
+            else if (sender == assetPropertyPanel && assetModel.Asset is CubeMapModel)
+            {
+                cubemapwidget1.Init(assetViewport);
+            }
         }
 
         /// <summary>
