@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Threading;
 using WaveEditor.Core;
 using WaveEngine.Framework.Models.Assets;
 using Xunit;
@@ -18,8 +19,16 @@ namespace WaveAssetViewer.Tests
                 Gtk.Widget bar = ui.Find<Gtk.Widget>(barName);
                 if (barName == "soundBar2")
                 {
-                    // The sound bar starts playing on its own 2 seconds after the asset opens.
-                    Ui.Pump(() => ui.Game.IsPlaying);
+                    // The sound bar starts playing on its own 2 seconds after the asset opens, and
+                    // its buttons and progress change on the GTK main loop only.
+                    int loop = Thread.CurrentThread.ManagedThreadId;
+                    bool offLoop = false;
+                    GLib.NotifyHandler watch = (o, args) => offLoop |= Thread.CurrentThread.ManagedThreadId != loop;
+                    var timeBar = ui.Find<Gtk.ProgressBar>("timeBar", bar);
+                    timeBar.AddNotification("fraction", watch);
+                    ui.Find<Gtk.Button>("playButton", bar).AddNotification("visible", watch);
+                    Ui.Pump(() => ui.Game.IsPlaying && timeBar.Fraction > 0);
+                    Assert.False(offLoop);
                 }
 
                 if (barName == "modelBar")

@@ -196,7 +196,7 @@ namespace WaveAssetViewer
                 int rightWidth = hpaned5.Allocation.Width - hpaned5.Position;
                 if (rightWidth < MinSize)
                 {
-                    hpaned5.Position = Allocation.Width - MinSize;
+                    hpaned5.Position = hpaned5.Allocation.Width - MinSize;
                 }
             };
         }

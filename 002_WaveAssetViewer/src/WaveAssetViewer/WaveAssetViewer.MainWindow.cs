@@ -287,9 +287,9 @@ namespace WaveAssetViewer {
             w21.Expand = false;
             this.hpaned5.Add(this.vbox2);
             global::Gtk.Paned.PanedChild w22 = ((global::Gtk.Paned.PanedChild)(this.hpaned5[this.vbox2]));
-            // Resize false on this child as well as on the left pane means neither side of hpaned5
-            // takes extra width on its own; the divider position decides the split.
-            w22.Resize = false;
+            // Resize true on this child only, so the width the window gains goes to the property
+            // column while the left pane keeps its size.
+            w22.Resize = true;
             this.root.Add(this.hpaned5);
             global::Gtk.Box.BoxChild w23 = ((global::Gtk.Box.BoxChild)(this.root[this.hpaned5]));
             w23.Position = 0;

@@ -131,8 +131,12 @@ namespace WaveAssetViewer.GTK.Widgets {
 				double initSeconds = ((DateTime.Now - this.initTime).TotalSeconds);
 				// Elapsed time wraps at the sound's length. For example, with a 4 s sound and 5 s
 				// elapsed, 5 % 4 = 1, giving 0.25. The timer ticks on a pool thread, so the bar is
-				// moved on the GTK main loop.
-				Gtk.Application.Invoke ((s, args) => this.timeBar.Fraction = ((initSeconds % duration) / duration));
+				// moved on the GTK main loop, unless a stop got there first and reset it.
+				Gtk.Application.Invoke ((s, args) => {
+					if (this.isPlaying) {
+						this.timeBar.Fraction = ((initSeconds % duration) / duration);
+					}
+				});
 			}
 		}
 
