@@ -189,8 +189,8 @@ namespace WaveAssetViewer
             }
 
             // Keeps at least MinSize pixels to the right of the divider. With a 1000-pixel-wide
-            // pane and the divider at 700, rightWidth is 300, so the divider moves to
-            // Allocation.Width - 400.
+            // pane and the divider at 700, rightWidth is 300, so the divider moves to the pane's
+            // width less 400, that is 600.
             hpaned5.SizeAllocated += (sender, e) =>
             {
                 int rightWidth = hpaned5.Allocation.Width - hpaned5.Position;
