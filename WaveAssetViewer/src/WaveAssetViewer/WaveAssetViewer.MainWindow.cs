@@ -65,9 +65,8 @@ namespace WaveAssetViewer {
             this.HeightRequest = 320;
             this.Name = "WaveAssetViewer.MainWindow";
             this.Title = global::Mono.Unix.Catalog.GetString("Asset Viewer");
-            // Cast from the raw GTK enum value; this asks the window manager to place the window
-            // at the centre of the screen.
-            this.WindowPosition = ((global::Gtk.WindowPosition)(3));
+            // Asks the window manager to keep the window at the centre of the screen.
+            this.WindowPosition = global::Gtk.WindowPosition.CenterAlways;
             this.DefaultWidth = 1024;
             this.DefaultHeight = 800;
             // Container child WaveAssetViewer.MainWindow.Gtk.Container+ContainerChild
@@ -81,7 +80,7 @@ namespace WaveAssetViewer {
             // handler in the constructor later pushes it left so the right side keeps at least
             // MinSize pixels.
             this.hpaned5.Position = 600;
-            this.hpaned5.BorderWidth = ((uint)(8));
+            this.hpaned5.BorderWidth = 8;
             // Container child hpaned5.Gtk.Paned+PanedChild
             this.hpaned1 = new global::Gtk.HPaned();
             this.hpaned1.CanFocus = true;
@@ -91,14 +90,13 @@ namespace WaveAssetViewer {
             this.hpaned1.Position = 200;
             // Container child hpaned1.Gtk.Paned+PanedChild
             this.spriteList = new global::WaveAssetViewer.SpriteListWidget();
-            // Cast from the raw GDK event mask value, which subscribes the widget to one class of
-            // pointer events.
-            this.spriteList.Events = ((global::Gdk.EventMask)(256));
+            // Subscribes the widget to button presses.
+            this.spriteList.Events = global::Gdk.EventMask.ButtonPressMask;
             this.spriteList.Name = "spriteList";
             this.spriteList.Static = false;
             this.spriteList.Ascending = true;
             this.hpaned1.Add(this.spriteList);
-            global::Gtk.Paned.PanedChild w1 = ((global::Gtk.Paned.PanedChild)(this.hpaned1[this.spriteList]));
+            global::Gtk.Paned.PanedChild w1 = (global::Gtk.Paned.PanedChild)this.hpaned1[this.spriteList];
             // With Resize false the sprite list keeps its width when the window grows, so extra
             // space goes to the preview column.
             w1.Resize = false;
@@ -113,13 +111,13 @@ namespace WaveAssetViewer {
             // Fill on, so it takes all the height the label and bars below do not need.
             this.viewport.IsMinimized = false;
             this.vbox4.Add(this.viewport);
-            global::Gtk.Box.BoxChild w2 = ((global::Gtk.Box.BoxChild)(this.vbox4[this.viewport]));
+            global::Gtk.Box.BoxChild w2 = (global::Gtk.Box.BoxChild)this.vbox4[this.viewport];
             w2.Position = 0;
             // Container child vbox4.Gtk.Box+BoxChild
             this.sceneLabel = new global::Gtk.Label();
             this.sceneLabel.Name = "sceneLabel";
             this.vbox4.Add(this.sceneLabel);
-            global::Gtk.Box.BoxChild w3 = ((global::Gtk.Box.BoxChild)(this.vbox4[this.sceneLabel]));
+            global::Gtk.Box.BoxChild w3 = (global::Gtk.Box.BoxChild)this.vbox4[this.sceneLabel];
             w3.Position = 1;
             // The label and the three player bars below keep their natural height and never
             // stretch; only the viewport grows with the window.
@@ -127,37 +125,37 @@ namespace WaveAssetViewer {
             w3.Fill = false;
             // Container child vbox4.Gtk.Box+BoxChild
             this.modelBar = new global::WaveAssetViewer.ModelBar();
-            this.modelBar.Events = ((global::Gdk.EventMask)(256));
+            this.modelBar.Events = global::Gdk.EventMask.ButtonPressMask;
             this.modelBar.Name = "modelBar";
             this.modelBar.IsPlaying = false;
             this.vbox4.Add(this.modelBar);
-            global::Gtk.Box.BoxChild w4 = ((global::Gtk.Box.BoxChild)(this.vbox4[this.modelBar]));
+            global::Gtk.Box.BoxChild w4 = (global::Gtk.Box.BoxChild)this.vbox4[this.modelBar];
             w4.Position = 2;
             w4.Expand = false;
             w4.Fill = false;
             // Container child vbox4.Gtk.Box+BoxChild
             this.spritesheetbar = new global::WaveAssetViewer.SpriteSheetBar();
-            this.spritesheetbar.Events = ((global::Gdk.EventMask)(256));
+            this.spritesheetbar.Events = global::Gdk.EventMask.ButtonPressMask;
             this.spritesheetbar.Name = "spritesheetbar";
             this.spritesheetbar.IsPlaying = false;
             this.vbox4.Add(this.spritesheetbar);
-            global::Gtk.Box.BoxChild w5 = ((global::Gtk.Box.BoxChild)(this.vbox4[this.spritesheetbar]));
+            global::Gtk.Box.BoxChild w5 = (global::Gtk.Box.BoxChild)this.vbox4[this.spritesheetbar];
             w5.Position = 3;
             w5.Expand = false;
             w5.Fill = false;
             // Container child vbox4.Gtk.Box+BoxChild
             this.soundBar2 = new global::WaveAssetViewer.GTK.Widgets.SoundBar();
-            this.soundBar2.Events = ((global::Gdk.EventMask)(256));
+            this.soundBar2.Events = global::Gdk.EventMask.ButtonPressMask;
             this.soundBar2.Name = "soundBar2";
             this.soundBar2.IsPlaying = false;
             this.vbox4.Add(this.soundBar2);
-            global::Gtk.Box.BoxChild w6 = ((global::Gtk.Box.BoxChild)(this.vbox4[this.soundBar2]));
+            global::Gtk.Box.BoxChild w6 = (global::Gtk.Box.BoxChild)this.vbox4[this.soundBar2];
             w6.Position = 4;
             w6.Expand = false;
             w6.Fill = false;
             this.hpaned1.Add(this.vbox4);
             this.hpaned5.Add(this.hpaned1);
-            global::Gtk.Paned.PanedChild w8 = ((global::Gtk.Paned.PanedChild)(this.hpaned5[this.hpaned1]));
+            global::Gtk.Paned.PanedChild w8 = (global::Gtk.Paned.PanedChild)this.hpaned5[this.hpaned1];
             // The left pane keeps its size when the window is resized, so growth goes to the
             // right-hand property column.
             w8.Resize = false;
@@ -172,26 +170,26 @@ namespace WaveAssetViewer {
             // Uses the same MinSize constant the constructor uses to keep the right pane wide
             // enough, so the cube map faces fit without clipping.
             this.cubemapwidget1.WidthRequest = MinSize;
-            this.cubemapwidget1.Events = ((global::Gdk.EventMask)(256));
+            this.cubemapwidget1.Events = global::Gdk.EventMask.ButtonPressMask;
             this.cubemapwidget1.Name = "cubemapwidget1";
             this.vbox2.Add(this.cubemapwidget1);
-            global::Gtk.Box.BoxChild w9 = ((global::Gtk.Box.BoxChild)(this.vbox2[this.cubemapwidget1]));
+            global::Gtk.Box.BoxChild w9 = (global::Gtk.Box.BoxChild)this.vbox2[this.cubemapwidget1];
             w9.Position = 0;
             w9.Expand = false;
             // Container child vbox2.Gtk.Box+BoxChild
             this.scrolledwindow2 = new global::Gtk.ScrolledWindow();
             this.scrolledwindow2.CanFocus = true;
             this.scrolledwindow2.Name = "scrolledwindow2";
-            // Cast from the raw GTK policy value; it switches off the horizontal scrollbar so the
-            // asset property panel wraps to the pane width instead of scrolling sideways.
-            this.scrolledwindow2.HscrollbarPolicy = ((global::Gtk.PolicyType)(2));
-            this.scrolledwindow2.ShadowType = ((global::Gtk.ShadowType)(1));
+            // Switches off the horizontal scrollbar so the asset property panel wraps to the pane
+            // width instead of scrolling sideways.
+            this.scrolledwindow2.HscrollbarPolicy = global::Gtk.PolicyType.Never;
+            this.scrolledwindow2.ShadowType = global::Gtk.ShadowType.In;
             // Container child scrolledwindow2.Gtk.Container+ContainerChild
             global::Gtk.Viewport w10 = new global::Gtk.Viewport();
-            w10.ShadowType = ((global::Gtk.ShadowType)(0));
+            w10.ShadowType = global::Gtk.ShadowType.None;
             // Container child GtkViewport1.Gtk.Container+ContainerChild
             this.assetPropertyPanel = new global::WaveEditor.GTKUtils.Widgets.PropertyPanel();
-            this.assetPropertyPanel.Events = ((global::Gdk.EventMask)(256));
+            this.assetPropertyPanel.Events = global::Gdk.EventMask.ButtonPressMask;
             this.assetPropertyPanel.Name = "assetPropertyPanel";
             // A mask of 0 starts with no property filter; OnMaskMessage later replaces the mask on
             // profilePropertyPanel from PropertyMaskMessage.
@@ -199,11 +197,11 @@ namespace WaveAssetViewer {
             w10.Add(this.assetPropertyPanel);
             this.scrolledwindow2.Add(w10);
             this.vbox2.Add(this.scrolledwindow2);
-            global::Gtk.Box.BoxChild w13 = ((global::Gtk.Box.BoxChild)(this.vbox2[this.scrolledwindow2]));
+            global::Gtk.Box.BoxChild w13 = (global::Gtk.Box.BoxChild)this.vbox2[this.scrolledwindow2];
             w13.Position = 1;
             // The asset property scroller is the only child of vbox2 that expands, so it takes the
             // height between the cube map and the profile tabs.
-            w13.Padding = ((uint)(6));
+            w13.Padding = 6;
             // Container child vbox2.Gtk.Box+BoxChild
             this.vbox3 = new global::Gtk.VBox();
             this.vbox3.Name = "vbox3";
@@ -219,23 +217,23 @@ namespace WaveAssetViewer {
             this.scrolledwindow1 = new global::Gtk.ScrolledWindow();
             this.scrolledwindow1.CanFocus = true;
             this.scrolledwindow1.Name = "scrolledwindow1";
-            this.scrolledwindow1.ShadowType = ((global::Gtk.ShadowType)(1));
-            this.scrolledwindow1.BorderWidth = ((uint)(8));
+            this.scrolledwindow1.ShadowType = global::Gtk.ShadowType.In;
+            this.scrolledwindow1.BorderWidth = 8;
             // Container child scrolledwindow1.Gtk.Container+ContainerChild
             global::Gtk.Viewport w14 = new global::Gtk.Viewport();
-            w14.ShadowType = ((global::Gtk.ShadowType)(0));
+            w14.ShadowType = global::Gtk.ShadowType.None;
             // Container child GtkViewport.Gtk.Container+ContainerChild
             this.vbox6 = new global::Gtk.VBox();
             this.vbox6.Name = "vbox6";
             this.vbox6.Spacing = 6;
-            this.vbox6.BorderWidth = ((uint)(8));
+            this.vbox6.BorderWidth = 8;
             // Container child vbox6.Gtk.Box+BoxChild
             this.profilePropertyPanel = new global::WaveEditor.GTKUtils.Widgets.PropertyPanel();
-            this.profilePropertyPanel.Events = ((global::Gdk.EventMask)(256));
+            this.profilePropertyPanel.Events = global::Gdk.EventMask.ButtonPressMask;
             this.profilePropertyPanel.Name = "profilePropertyPanel";
             this.profilePropertyPanel.Mask = 0;
             this.vbox6.Add(this.profilePropertyPanel);
-            global::Gtk.Box.BoxChild w15 = ((global::Gtk.Box.BoxChild)(this.vbox6[this.profilePropertyPanel]));
+            global::Gtk.Box.BoxChild w15 = (global::Gtk.Box.BoxChild)this.vbox6[this.profilePropertyPanel];
             w15.Position = 0;
             w15.Expand = false;
             w15.Fill = false;
@@ -253,7 +251,7 @@ namespace WaveAssetViewer {
             // later Child.ShowAll would not reach it.
             this.label1.ShowAll();
             this.vbox3.Add(this.profileTabPanel);
-            global::Gtk.Box.BoxChild w18 = ((global::Gtk.Box.BoxChild)(this.vbox3[this.profileTabPanel]));
+            global::Gtk.Box.BoxChild w18 = (global::Gtk.Box.BoxChild)this.vbox3[this.profileTabPanel];
             w18.Position = 0;
             // Container child vbox3.Gtk.Box+BoxChild
             this.applyHolder = new global::Gtk.HBox();
@@ -267,37 +265,36 @@ namespace WaveAssetViewer {
             this.ApplyButton.UseUnderline = true;
             this.ApplyButton.Label = global::Mono.Unix.Catalog.GetString("Apply");
             this.applyHolder.Add(this.ApplyButton);
-            global::Gtk.Box.BoxChild w19 = ((global::Gtk.Box.BoxChild)(this.applyHolder[this.ApplyButton]));
-            // Cast from the raw GTK pack type, packing from the end so the Apply button sits at
-            // the right edge of its row.
-            w19.PackType = ((global::Gtk.PackType)(1));
+            global::Gtk.Box.BoxChild w19 = (global::Gtk.Box.BoxChild)this.applyHolder[this.ApplyButton];
+            // Packed from the end so the Apply button sits at the right edge of its row.
+            w19.PackType = global::Gtk.PackType.End;
             w19.Position = 2;
             w19.Expand = false;
             w19.Fill = false;
             this.vbox3.Add(this.applyHolder);
-            global::Gtk.Box.BoxChild w20 = ((global::Gtk.Box.BoxChild)(this.vbox3[this.applyHolder]));
+            global::Gtk.Box.BoxChild w20 = (global::Gtk.Box.BoxChild)this.vbox3[this.applyHolder];
             w20.Position = 1;
             w20.Expand = false;
             w20.Fill = false;
             this.vbox2.Add(this.vbox3);
-            global::Gtk.Box.BoxChild w21 = ((global::Gtk.Box.BoxChild)(this.vbox2[this.vbox3]));
+            global::Gtk.Box.BoxChild w21 = (global::Gtk.Box.BoxChild)this.vbox2[this.vbox3];
             w21.Position = 2;
             // The profile area keeps its natural height, so resizing the window only enlarges the
             // asset property panel above it.
             w21.Expand = false;
             this.hpaned5.Add(this.vbox2);
-            global::Gtk.Paned.PanedChild w22 = ((global::Gtk.Paned.PanedChild)(this.hpaned5[this.vbox2]));
+            global::Gtk.Paned.PanedChild w22 = (global::Gtk.Paned.PanedChild)this.hpaned5[this.vbox2];
             // Resize true on this child only, so the width the window gains goes to the property
             // column while the left pane keeps its size.
             w22.Resize = true;
             this.root.Add(this.hpaned5);
-            global::Gtk.Box.BoxChild w23 = ((global::Gtk.Box.BoxChild)(this.root[this.hpaned5]));
+            global::Gtk.Box.BoxChild w23 = (global::Gtk.Box.BoxChild)this.root[this.hpaned5];
             w23.Position = 0;
             // Container child root.Gtk.Box+BoxChild
             this.hbox2 = new global::Gtk.HBox();
             this.hbox2.Name = "hbox2";
             this.hbox2.Spacing = 6;
-            this.hbox2.BorderWidth = ((uint)(8));
+            this.hbox2.BorderWidth = 8;
             // Container child hbox2.Gtk.Box+BoxChild
             this.openButton = new global::Gtk.Button();
             this.openButton.CanFocus = true;
@@ -305,7 +302,7 @@ namespace WaveAssetViewer {
             this.openButton.UseUnderline = true;
             this.openButton.Label = global::Mono.Unix.Catalog.GetString("Open Asset...");
             this.hbox2.Add(this.openButton);
-            global::Gtk.Box.BoxChild w24 = ((global::Gtk.Box.BoxChild)(this.hbox2[this.openButton]));
+            global::Gtk.Box.BoxChild w24 = (global::Gtk.Box.BoxChild)this.hbox2[this.openButton];
             w24.Position = 0;
             // The open button is packed from the start so it stays at the left while OK and Cancel
             // are packed from the end on the right.
@@ -319,10 +316,10 @@ namespace WaveAssetViewer {
             this.OKButton.UseUnderline = true;
             this.OKButton.Label = global::Mono.Unix.Catalog.GetString("OK");
             this.hbox2.Add(this.OKButton);
-            global::Gtk.Box.BoxChild w25 = ((global::Gtk.Box.BoxChild)(this.hbox2[this.OKButton]));
+            global::Gtk.Box.BoxChild w25 = (global::Gtk.Box.BoxChild)this.hbox2[this.OKButton];
             // OK and Cancel are packed from the end; packing from the end puts the first-added
             // child rightmost, so Cancel, added after OK, sits to the left of OK.
-            w25.PackType = ((global::Gtk.PackType)(1));
+            w25.PackType = global::Gtk.PackType.End;
             w25.Position = 2;
             w25.Expand = false;
             w25.Fill = false;
@@ -334,13 +331,13 @@ namespace WaveAssetViewer {
             this.CancelButton.UseUnderline = true;
             this.CancelButton.Label = global::Mono.Unix.Catalog.GetString("Cancel");
             this.hbox2.Add(this.CancelButton);
-            global::Gtk.Box.BoxChild w26 = ((global::Gtk.Box.BoxChild)(this.hbox2[this.CancelButton]));
-            w26.PackType = ((global::Gtk.PackType)(1));
+            global::Gtk.Box.BoxChild w26 = (global::Gtk.Box.BoxChild)this.hbox2[this.CancelButton];
+            w26.PackType = global::Gtk.PackType.End;
             w26.Position = 3;
             w26.Expand = false;
             w26.Fill = false;
             this.root.Add(this.hbox2);
-            global::Gtk.Box.BoxChild w27 = ((global::Gtk.Box.BoxChild)(this.root[this.hbox2]));
+            global::Gtk.Box.BoxChild w27 = (global::Gtk.Box.BoxChild)this.root[this.hbox2];
             w27.Position = 1;
             w27.Expand = false;
             w27.Fill = false;
@@ -351,14 +348,14 @@ namespace WaveAssetViewer {
             // The grip is turned off because the window frame already allows resizing.
             this.statusBar.HasResizeGrip = false;
             this.root.Add(this.statusBar);
-            global::Gtk.Box.BoxChild w28 = ((global::Gtk.Box.BoxChild)(this.root[this.statusBar]));
+            global::Gtk.Box.BoxChild w28 = (global::Gtk.Box.BoxChild)this.root[this.statusBar];
             w28.Position = 2;
             w28.Expand = false;
             w28.Fill = false;
             this.Add(this.root);
             // ShowAll is run on the children before Show on the window, so every widget starts
             // visible; the MainWindow constructor then hides the player bars with HideBars.
-            if ((this.Child != null)) {
+            if (this.Child != null) {
                 this.Child.ShowAll();
             }
             this.Show();
