@@ -321,7 +321,7 @@ namespace WaveMaterialEditor.WaveIntegration
             public XVisualClass Class;
             public long RedMask;
             public long GreenMask;
-            public long blueMask;
+            public long BlueMask;
             public int ColormapSize;
             public int BitsPerRgb;
 
@@ -465,9 +465,7 @@ namespace WaveMaterialEditor.WaveIntegration
         /// </summary>
         public bool CreateGraphicsContext()
         {
-            GraphicsMode mode;
-
-            mode = GraphicsMode.Default;
+            GraphicsMode mode = GraphicsMode.Default;
             SingleBuffer = mode.Buffers == 1;
             ColorBPP = mode.ColorFormat.BitsPerPixel;
             AccumulatorBPP = mode.AccumulatorFormat.BitsPerPixel;
@@ -717,7 +715,7 @@ namespace WaveMaterialEditor.WaveIntegration
                 attributeList.Add(this.AccumulatorBPP / 4);
 
                 // The attribute list has to be zero terminated
-                attributeList.Add(0);
+                attributeList.Add(GLX_NONE);
 
                 return attributeList;
             }

@@ -26,7 +26,7 @@ namespace WaveAssetViewer.GTK.Widgets {
 		public SoundModel Asset;
 		private SoundProfileModel profile;
 		private System.Timers.Timer timer;
-		private DateTime initTime;
+		private DateTime startTime;
 
 		protected virtual void Build () {
 			Stetic.BinContainer.Attach (this);
@@ -128,13 +128,13 @@ namespace WaveAssetViewer.GTK.Widgets {
 		private void OnTick (object sender, System.Timers.ElapsedEventArgs e) {
 			if (this.isPlaying) {
 				double duration = this.Asset.Duration.TotalSeconds;
-				double initSeconds = ((DateTime.Now - this.initTime).TotalSeconds);
+				double elapsedSeconds = (DateTime.Now - this.startTime).TotalSeconds;
 				// Elapsed time wraps at the sound's length. For example, with a 4 s sound and 5 s
 				// elapsed, 5 % 4 = 1, giving 0.25. The timer ticks on a pool thread, so the bar is
 				// moved on the GTK main loop, unless a stop got there first and reset it.
 				Gtk.Application.Invoke ((s, args) => {
 					if (this.isPlaying) {
-						this.timeBar.Fraction = ((initSeconds % duration) / duration);
+						this.timeBar.Fraction = (elapsedSeconds % duration) / duration;
 					}
 				});
 			}
@@ -162,7 +162,7 @@ namespace WaveAssetViewer.GTK.Widgets {
 
 			this.timer.Start ();
 			// Progress is measured from this moment.
-			this.initTime = DateTime.Now;
+			this.startTime = DateTime.Now;
 		}
 
 		protected void OnStopClicked (object sender, EventArgs e) {
@@ -174,7 +174,7 @@ namespace WaveAssetViewer.GTK.Widgets {
 		protected void OnLoopToggled (object sender, EventArgs e) {
 			// The progress bar restarts from zero, but no new PlayCommand is sent, so the loop
 			// state reaches playback only on the next Play.
-			this.initTime = DateTime.Now;
+			this.startTime = DateTime.Now;
 			this.timeBar.Fraction = 0;
 		}
 
