@@ -42,7 +42,7 @@ namespace WaveAssetViewer
         /// </summary>
         private static readonly string OutputDirectory;
 
-        private static readonly Gdk.Cursor ROTATECURSOR;
+        private static readonly Gdk.Cursor RotateCursor;
 
         private static Dictionary<PlatformType, Gdk.Pixbuf> platformsIcons;
 
@@ -117,7 +117,7 @@ namespace WaveAssetViewer
         static MainWindow()
         {
             OutputDirectory = System.IO.Path.GetTempPath();
-            ROTATECURSOR = new Gdk.Cursor(Gdk.CursorType.Exchange);
+            RotateCursor = new Gdk.Cursor(Gdk.CursorType.Exchange);
             platformsIcons = new Dictionary<PlatformType, Gdk.Pixbuf>();
             platformsIcons.Add(PlatformType.Android, LoadIcon("Icons/iconAndroid.png"));
             platformsIcons.Add(PlatformType.iOS, LoadIcon("Icons/iconIOS.png"));
@@ -359,7 +359,7 @@ namespace WaveAssetViewer
                     var profilesData = projectModel.Settings.Categories["Profiles"] as ProfilesData;
                     foreach (ProfileModel profileModel in profilesData.Profiles)
                     {
-                        ProfileInfo profileInfo = default(ProfileInfo);
+                        var profileInfo = new ProfileInfo();
                         var page = new Gtk.VBox();
                         page.BorderWidth = 8;
 
@@ -488,7 +488,7 @@ namespace WaveAssetViewer
                     var model = asset as ModelAssetModel;
                     // Models are previewed with mouse rotation, so the viewport shows the rotate
                     // cursor.
-                    viewport.GdkWindow.Cursor = ROTATECURSOR;
+                    viewport.GdkWindow.Cursor = RotateCursor;
                     var vertices = new List<int>();
                     var faces = new List<int>();
                     int meshCount = 0;
@@ -708,7 +708,7 @@ namespace WaveAssetViewer
 
             if (backupAnims != null)
             {
-                (assetModel.Asset as ModelAssetModel).Clips = backupAnims;
+                modelAsset.Clips = backupAnims;
             }
 
             if (modelBar.Visible)
